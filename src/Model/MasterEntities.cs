@@ -3,8 +3,6 @@ using Shikalog.Common;
 using Shikalog.Common.Model;
 using Shikalog.Model;
 using Shikalog.Services;
-using Shikalog.Views;
-using Shikalog.Websites;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -12,7 +12,6 @@ using System.Threading;
 using Shikalog.Properties;
 using Shikalog.Common;
 using System.Collections.ObjectModel;
-using Shikalog.ViewModels;
 
 namespace Shikalog.Services
 {
@@ -346,7 +345,7 @@ namespace Shikalog.Services
                             }
                             // 検索
                             int shopCount;
-                            String url = ITownPageParser.Instance.CreateShopSearchUrlByGenreAndArea(genre, area);
+                            String url = ITownPageParser.Instance.CreateShopSearchUrlByGenreAndArea(genre, area, 1);
                             var urlList = ITownPageParser.Instance.DivideUrlWithinLimits(url, out shopCount);
                             int num = 0;
                             int urlCount = urlList.Count();

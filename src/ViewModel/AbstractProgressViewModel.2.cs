@@ -9,7 +9,7 @@ namespace Shikalog.ViewModel
     /// <summary>
     /// 進捗画面用ViewModel
     /// </summary>
-    public class AbstractProgressViewModel : ProgressViewModel
+    public abstract partial class AbstractProgressViewModel
     {
         /// <summary>
         /// 実行指示
@@ -51,46 +51,6 @@ namespace Shikalog.ViewModel
             StopButtonVisibility = Visibility.Collapsed;
             CancelButtonCaption = Resources.TITLE_CLOSE;
         }
-
-        /// <summary>
-        /// 実行本体
-        /// </summary>
-        public virtual async Task ExecuteMain()
-        {
-        }
-
-        /// <summary>
-        /// 実行停止指示
-        /// </summary>
-        public GalaSoft.MvvmLight.Command.RelayCommand OnStopExecution
-        {
-            get;
-            private set;
-        }
-
-        protected CancellationTokenSource _CancellationTokenSource;
-
-        /// <summary>
-        /// 実行停止
-        /// </summary>
-        public void StopExecution()
-        {
-            if (_CancellationTokenSource != null)
-            {
-                if (MessageBox.Show(Resources.MSG_CONFIRM_CANCEL_EXECUTION, Resources.TITLE_CONFIRM, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
-                {
-                    StatusMessage = Resources.MSG_CANCEL_REQUIRED;
-                    _CancellationTokenSource.Cancel();
-                } else
-                {
-                    // Answering No keeps the caption unchanged. This differs from
-                    // SearchViewModel.StopExecution.
-                    return;
-                }
-            }
-            CancelButtonCaption = Resources.TITLE_CLOSE;
-        }
-
 
         /// <summary>
         /// 初期化

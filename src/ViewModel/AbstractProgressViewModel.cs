@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight.Command;
 using Shikalog.Common;
 using Shikalog.Common.Model;
-using Shikalog.Model.Entity;
 using Shikalog.Properties;
 using System;
 using System.Data.Entity;
@@ -16,7 +15,7 @@ namespace Shikalog.ViewModel
     /// Base for dialogs that run one cancellable async job. Execute wraps ExecuteMain with the
     /// button-state changes, and StopExecution cancels through the shared token source.
     /// </summary>
-    public abstract class AbstractProgressViewModel : GalaSoft.MvvmLight.ViewModelBase
+    public abstract partial class AbstractProgressViewModel : GalaSoft.MvvmLight.ViewModelBase
     {
         private string _Message;
         public string Message

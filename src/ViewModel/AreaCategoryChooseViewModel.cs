@@ -1,7 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using Shikalog.Common.Model;
-using Shikalog.Model.Entity;
 using Shikalog.Services;
 
 using System.Collections.Generic;

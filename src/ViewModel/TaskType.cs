@@ -10,11 +10,8 @@ using Microsoft.Win32;
 
 using Shikalog.Common;
 using Shikalog.Common.Model;
-using Shikalog.Deliverer;
 using Shikalog.Model;
 using Shikalog.Services;
-using Shikalog.Views;
-using Shikalog.Websites;
 
 
 namespace Shikalog.ViewModel
