@@ -64,7 +64,8 @@ namespace Shikalog.Services
             if (Properties.Settings.Default.IsAreaSearchSpecifiedCities)
             {
                 // When the setting is enabled, each comma-separated entry is trimmed. An empty
-                // setting still yields one empty entry.
+                // setting still yields one empty entry, which matches no city name. Blank
+                // DefaultGenres entries below are skipped instead, so they narrow nothing.
                 foreach (string city in Properties.Settings.Default.AreaSearchSpecifiedCities.Split(','))
                 {
                     SpecifiedCities.Add(city.Trim());
@@ -76,7 +77,11 @@ namespace Shikalog.Services
             {
                 foreach (string genre in Properties.Settings.Default.DefaultGenres.Split(','))
                 {
-                    DefaultGenres.Add(genre.Trim());
+                    //空の項目は既定ジャンルに含めない（空の設定では絞り込まない）
+                    if (!string.IsNullOrWhiteSpace(genre))
+                    {
+                        DefaultGenres.Add(genre.Trim());
+                    }
                 }
             }
             UpdateExtensionDefaultUrlOmit = Properties.Settings.Default.UpdateExtensionDefaultUrlOmit;
