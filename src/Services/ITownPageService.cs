@@ -358,10 +358,9 @@ namespace Shikalog.Services
                                 for (int pageNum = 1; pageNum <= PAGE_LIMIT; pageNum++)
                                 {
                                     var msg = "";
-                                    // Integer division drops the remainder, so the shown total can
-                                    // be one page short. For 120 shops it reads 2 pages while the
-                                    // loop fetches 3.
-                                    int totalPageNum = shopCount / 50;
+                                    // Rounded up, so that a last partial page counts: for 120 shops
+                                    // it reads 3 pages, as the loop fetches 3.
+                                    int totalPageNum = (shopCount + ITownPageParser.ITEMS_PER_PAGE - 1) / ITownPageParser.ITEMS_PER_PAGE;
                                     if (urlCount == 1)
                                     {
                                         msg = string.Format("{0}-{1} ({2}/{3}ページ) ", genre.Name, area.Name, pageNum, totalPageNum);

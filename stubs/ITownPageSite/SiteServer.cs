@@ -152,6 +152,11 @@ namespace ITownPageSite
             {
                 return Html(WebUtility.HtmlEncode(text));
             }
+            if (uri.Host != "itp.ne.jp" && !uri.IsLoopback)
+            {
+                // a homepage that the data does not hold
+                return null;
+            }
             var seg = uri.AbsolutePath.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
             if (seg.Length == 0)
             {
