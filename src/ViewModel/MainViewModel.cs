@@ -568,14 +568,13 @@ namespace Shikalog.ViewModel
             var dir = Properties.Settings.Default.CsvDownloadDir;
             if (string.IsNullOrWhiteSpace(dir))
             {
-                // The returned path is discarded. dlg.InitialDirectory is never set in this
-                // method, so dir has no effect on the dialog.
-                AppUtil.GetMyDocumentsPath();
+                // 前回の出力先がなければマイドキュメントを開く
+                dir = AppUtil.GetMyDocumentsPath();
             }
-            // The default file name comes from SelectedSearchCondtion, not from the
-            // searchCondition parameter. SelectedSearchCondtion is only set in SearchShops, so
-            // this throws if no search has run yet.
-            dlg.FileName = string.Format("{0}.csv",SelectedSearchCondtion.Name); //デフォルトファイル名を検索条件名から取得
+            dlg.InitialDirectory = dir;
+            // The file name and the rows come from the condition given, which need not be the
+            // one whose shops are shown.
+            dlg.FileName = string.Format("{0}.csv",searchCondition.Name); //デフォルトファイル名を検索条件名から取得
             dlg.Filter = Resources.STG_CSV_EXTENSION_FILTER; //フィルタ定義
 
             var result = dlg.ShowDialog();
@@ -584,7 +583,7 @@ namespace Shikalog.ViewModel
             {
                 var file_path = dlg.FileName;
                 //CSVファイルの生成
-                ITownPageService.Instance.CreateShopCsv(Shops, file_path, searchCondition, Properties.Settings.Default.CsvFileEncoding);
+                ITownPageService.Instance.CreateShopCsv(ITownPageService.Instance.SearchShops(searchCondition), file_path, searchCondition, Properties.Settings.Default.CsvFileEncoding);
                 var dir_path = System.IO.Path.GetDirectoryName(file_path);
                 //ダウンロード先フォルダの保存
                 Properties.Settings.Default.CsvDownloadDir = dir_path;
