@@ -150,7 +150,7 @@ namespace ITownPageSite
             string text;
             if (this.pages.TryGetValue(uri.AbsoluteUri, out text))
             {
-                return Html(WebUtility.HtmlEncode(text));
+                return Html(Encode(text));
             }
             if (uri.Host != "itp.ne.jp" && !uri.IsLoopback)
             {
@@ -255,7 +255,8 @@ namespace ITownPageSite
         {
             var shown = entries.Skip((page - 1) * ItemsPerPage).Take(ItemsPerPage).ToList();
             var first = shown.Count == 0 ? 0 : (page - 1) * ItemsPerPage + 1;
-            var body = new StringBuilder($"<div class=\"bottomNav\"><span>{first}-{first + shown.Count - (shown.Count == 0 ? 0 : 1)}/{entries.Count}件</span></div>{narrower}");
+            var last = shown.Count == 0 ? 0 : (page - 1) * ItemsPerPage + shown.Count;
+            var body = new StringBuilder($"<div class=\"bottomNav\"><span>{first}-{last}/{entries.Count}件</span></div>{narrower}");
             foreach (var entry in shown)
             {
                 if (entry.Count > 1)

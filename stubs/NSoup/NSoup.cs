@@ -52,8 +52,6 @@ namespace NSoup
 
 namespace NSoup.Nodes
 {
-    using System.Collections;
-    using System.Collections.Generic;
     using System.Linq;
     using System.Text.RegularExpressions;
     using NSoup.Select;
