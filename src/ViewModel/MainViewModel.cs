@@ -510,6 +510,7 @@ namespace Shikalog.ViewModel
             viewModel.IconImageSource = Resources.ic_help_outline_black_18dp;
             viewModel.IsOkButtonEnabled = true;
             viewModel.IsCancelButtonEnabled = true;
+            viewModel.CancelButtonCaption = Resources.TITLE_CANCEL;
             // searchCond is dereferenced without a check. A null command parameter throws here.
             viewModel.Message = string.Format(Resources.MSG_CREATE_EXTENSION_INFO, searchCond.Name);
             //情報更新ウィンドウクラスを生成し、親のウィンドウも指定する

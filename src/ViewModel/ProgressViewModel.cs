@@ -44,6 +44,7 @@ namespace Shikalog.ViewModel
             IsOkButtonEnabled = true;
             IsCancelButtonEnabled = true;
             StopButtonVisibility = System.Windows.Visibility.Collapsed;
+            CancelButtonCaption = Resources.TITLE_CANCEL;
         }
 
         public override async Task ExecuteMain()

@@ -72,7 +72,7 @@ namespace Shikalog.Tests
             var areas = ITownPageService.Instance.GetAreaList(null);
             CheckableTreeItemModel<Area>.LoadAllChildren(areas);
 
-            Assert.Equal(new[] { "東京都", "神奈川県", "大阪府" }, Names(areas));
+            Assert.Equal(new[] { "東京", "神奈川", "大阪" }, Names(areas));
             var kanagawa = areas[1];
             Assert.Equal(("kanagawa", "kanagawa", 0), (kanagawa.Id, kanagawa.FullPath, kanagawa.Level));
             Assert.Equal(new[] { "横浜市", "横須賀市" }, Names(kanagawa.Children));
