@@ -192,7 +192,7 @@ namespace Shikalog
             // An empty or whitespace-only address opens nothing.
             if (!string.IsNullOrWhiteSpace(email))
             {
-                Process.Start(string.Format("mailto://{0}", email));
+                Process.Start(string.Format("mailto:{0}", email));
             }
         }
 

@@ -217,10 +217,10 @@ namespace Shikalog.Common
             }
 
             return value.Replace("&quot;", "\"")
-				.Replace("&amp;", "&")
 				.Replace("&lt;", "<")
 				.Replace("&gt;", ">")
-				.Replace("&nbsp;", " ");
+				.Replace("&nbsp;", " ")
+				.Replace("&amp;", "&");
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace Shikalog.Services
             {
 
                 var ptnUrl = new Regex(@".+(?<GENRE_URL>/genre_dir/[^?][^']+?)'.*");
-                var ptnName = new Regex(@"(?<GENRE>.+)+（(?<CNT>[0-9]+)）");
+                var ptnName = new Regex(@"(?<GENRE>.+)（(?<CNT>[0-9]+)）");
                 // This marks a genre as a leaf when its path right after /genre_dir/ starts with a
                 // non-'?' character followed by a digit.
                 var ptnIsLeaf = new Regex(@".+/genre_dir/[^?][0-9][^']+'.*");
@@ -235,7 +235,7 @@ namespace Shikalog.Services
             if (parent != null && parent.IsLeaf == 0)
             {
                 var ptnRegionId = new Regex("[0-9]+");
-                var ptnName = new Regex(@"(?<AREA>.+)+（(?<CNT>[0-9]+)）");
+                var ptnName = new Regex(@"(?<AREA>.+)（(?<CNT>[0-9]+)）");
 
                 var parentId = parent.Id;
 
@@ -393,7 +393,7 @@ namespace Shikalog.Services
             if (totalCnt > ITownPageParser.LIMIT_ITEMS_PER_SEARCH)
             {
                 //正規表現・地域パスの取得元
-                var ptnRegionExtractor = new Regex(@"(?<AREA>.+)+（(?<CNT>[0-9]+)）");
+                var ptnRegionExtractor = new Regex(@"(?<AREA>.+)（(?<CNT>[0-9]+)）");
                 //地域下部のリストを再帰的に確認して件数を確認
                 foreach (var regionname in doc.Select(".evfd"))
                 {
@@ -455,7 +455,12 @@ namespace Shikalog.Services
             if (searchResultTotal < 1)
             {
                 var ptnTotalExtractor = new Regex(@".+?/(?<TOTAL_CNT>[0-9]+).+");
-                searchResultTotal = Convert.ToInt32(ptnTotalExtractor.Match(doc.Select(".bottomNav > span").Text).Groups["TOTAL_CNT"].Value);
+                var totalMatched = ptnTotalExtractor.Match(doc.Select(".bottomNav > span").Text);
+                // 複数掲載の一覧などナビに件数がないページでは件数を更新しない
+                if (totalMatched.Success)
+                {
+                    searchResultTotal = Convert.ToInt32(totalMatched.Groups["TOTAL_CNT"].Value);
+                }
 
             }
 
@@ -653,8 +658,16 @@ namespace Shikalog.Services
             ExtensionInfo ext = new ExtensionInfo();
 
             // Only 2 attempts are made here, so an unreachable page costs at most about 10
-            // seconds. A null document gives an empty ExtensionInfo.
-            var doc = GetNSoupDocument(url, 2);
+            // seconds. A page that cannot be read gives an empty ExtensionInfo.
+            NSoup.Nodes.Document doc = null;
+            try
+            {
+                doc = GetNSoupDocument(url, 2);
+            }
+            catch (Exception)
+            {
+                //--PASS--
+            }
             if (doc != null)
             {
                 var optText = doc.Text();
@@ -695,6 +708,7 @@ namespace Shikalog.Services
 
         private static NSoup.Nodes.Document GetNSoupDocument(string url, int retry = GET_NSOUP_RETRY_LIMIT)
         {
+            Exception lastError = null;
             for (var i = 0; i < retry; i++)
             {
                 try
@@ -702,18 +716,16 @@ namespace Shikalog.Services
                     return NSoup.NSoupClient.Connect(url).Get();
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    lastError = ex;
                 }
                 // Between failed attempts this waits LIMIT_ITEMS_PER_SEARCH milliseconds (5000
                 // ms), so the default 10 tries can take up to about 50 seconds before giving up.
-                // All exceptions are swallowed and the result is null once retries run out, so
-                // callers that chain .Select on the result will throw a NullReferenceException
-                // instead.
+                // Once retries run out, the last attempt's error is thrown to the caller.
                 Thread.Sleep(LIMIT_ITEMS_PER_SEARCH);
             }
-            return null;
+            throw lastError;
         }
 
     }

@@ -16,6 +16,9 @@ namespace Shikalog.Services
     {
         private const string ExtensionSecretKey = "<EXTENSION_SECRET_KEY>";
 
+        // 問い合わせごとに作らず、接続を使い回す
+        private static readonly HttpClient DentalHttpClient = new HttpClient();
+
         public static ShikalogService Instance { get; set; } = new ShikalogService();
 
         public bool IsLicensed()
@@ -40,7 +43,7 @@ namespace Shikalog.Services
             var fax = "";
             try
             {
-                var result = await new HttpClient().GetStringAsync(url);
+                var result = await DentalHttpClient.GetStringAsync(url);
                 var ret = result.Split(',');
                 // The reply is comma separated and the fax is the encrypted second field; a reply
                 // without a comma yields an empty fax.

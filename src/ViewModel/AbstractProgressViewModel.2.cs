@@ -43,6 +43,10 @@ namespace Shikalog.ViewModel
             {
                 StatusMessage = Resources.MSG_CANCEL_BY_USER;
             }
+            catch (Exception ex)
+            {
+                StatusMessage = ex.Message;
+            }
 
             // Clearing the source turns the stop command's can-execute false again.
             _CancellationTokenSource = null;

@@ -176,8 +176,8 @@ namespace Shikalog.ViewModel
 
         public RelayCommand OnExecute { get; private set; }
         /// <summary>
-        /// Only OperationCanceledException is handled here. Completion and cancellation each set
-        /// their own message and then reach AfterExecute.
+        /// Completion, cancellation and any other error each set their own message and then reach
+        /// AfterExecute.
         /// </summary>
         public async void Execute()
         {
@@ -191,6 +191,11 @@ namespace Shikalog.ViewModel
             catch (OperationCanceledException)
             {
                 Message = Resources.MSG_CANCEL_BY_USER;
+                StatusMessage = "";
+            }
+            catch (Exception ex)
+            {
+                Message = ex.Message;
                 StatusMessage = "";
             }
             AfterExecute();

@@ -161,8 +161,12 @@ namespace Shikalog.ViewModel
             {
                 StatusMessage = Resources.MSG_CANCEL_BY_USER;
             }
-            // The saved search list is reloaded whether the run completed or was cancelled, so a
-            // partly saved search can still appear in the main window.
+            catch (Exception ex)
+            {
+                StatusMessage = ex.Message;
+            }
+            // The saved search list is reloaded whether the run completed, was cancelled or
+            // failed, so a partly saved search can still appear in the main window.
             ViewModelLocator.Instance.Main?.LoadSearchConditions();
 
             // This is cleared after the run so a later stop request only changes the caption and

@@ -172,8 +172,9 @@ namespace ITownPageSite
             }
             if (seg.Length == 2 && seg[0] == "group")
             {
+                // a group's listing carries no navigation count
                 var members = this.shops.Where(s => s.Group == seg[1]).Select(s => new List<Shop> { s }).ToList();
-                return members.Count == 0 ? null : this.SearchPage(members, 1, "");
+                return members.Count == 0 ? null : this.SearchPage(members, 1, "", false);
             }
             var g = Array.IndexOf(seg, "genre_dir");
             if (g < 0)
@@ -220,8 +221,10 @@ namespace ITownPageSite
             {
                 return null;
             }
+            // the sub-genres with their counts, then a link without a count back to the genre
             return Html(string.Concat(children.Select(child =>
-                $"<a class=\"evfd\" href=\"#\" onclick=\"location.href='/genre_dir/{child.Id}/'; return false;\">{Encode(child.Name)}（{this.shops.Count(s => this.IsUnder(this.genres, s.Genre, child.Id))}）</a>")));
+                $"<a class=\"evfd\" href=\"#\" onclick=\"location.href='/genre_dir/{child.Id}/'; return false;\">{Encode(child.Name)}（{this.shops.Count(s => this.IsUnder(this.genres, s.Genre, child.Id))}）</a>"))
+                + $"<a class=\"evfd\" href=\"#\" onclick=\"location.href='/genre_dir/{code}/'; return false;\">{Encode("このジャンルのお店を地域や駅から探すときは、下の一覧から地域を選んでください")}</a>");
         }
 
         private string AreaPage(Node area)
@@ -246,17 +249,18 @@ namespace ITownPageSite
             if (entries.Count > LimitItemsPerSearch)
             {
                 narrower = string.Concat(this.areas.Where(n => n.Parent == area.Id).Select(child => new { child, count = this.CountIn(child, matched) }).Where(c => c.count > 0)
-                    .Select(c => $"<a class=\"evfd\" href=\"/{areaPath}/{c.child.Id}/genre_dir/{genre}/pg/1/{SearchQuery}\">{Encode(c.child.Name)}（{c.count}）</a>"));
+                    .Select(c => $"<a class=\"evfd\" href=\"/{areaPath}/{c.child.Id}/genre_dir/{genre}/pg/1/{SearchQuery}\">{Encode(c.child.Name)}（{c.count}）</a>"))
+                    + $"<a class=\"evfd\" href=\"/{areaPath}/genre_dir/{genre}/\">{Encode("検索結果が多いため、市区町村を選んで絞り込むとお店が見つけやすくなります")}</a>";
             }
             return this.SearchPage(entries, page, narrower);
         }
 
-        private string SearchPage(List<List<Shop>> entries, int page, string narrower)
+        private string SearchPage(List<List<Shop>> entries, int page, string narrower, bool withNav = true)
         {
             var shown = entries.Skip((page - 1) * ItemsPerPage).Take(ItemsPerPage).ToList();
             var first = shown.Count == 0 ? 0 : (page - 1) * ItemsPerPage + 1;
             var last = shown.Count == 0 ? 0 : (page - 1) * ItemsPerPage + shown.Count;
-            var body = new StringBuilder($"<div class=\"bottomNav\"><span>{first}-{last}/{entries.Count}件</span></div>{narrower}");
+            var body = new StringBuilder(withNav ? $"<div class=\"bottomNav\"><span>{first}-{last}/{entries.Count}件</span></div>{narrower}" : narrower);
             foreach (var entry in shown)
             {
                 if (entry.Count > 1)

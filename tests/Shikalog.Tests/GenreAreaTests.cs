@@ -1,5 +1,6 @@
 namespace Shikalog.Tests
 {
+    using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
@@ -31,7 +32,10 @@ namespace Shikalog.Tests
         {
             TestEnvironment.FreshDatabase();
             ITownPageService.Instance.RemoveGenreAll();
-            await ITownPageService.Instance.UpdateGenre();
+            var download = ITownPageService.Instance.UpdateGenre();
+            // the genre pages end with a long link that has no count, which must not hang it
+            Assert.Same(download, await Task.WhenAny(download, Task.Delay(TimeSpan.FromSeconds(30))));
+            await download;
 
             // as MainViewModel.LoadGenres: top genres, their children loaded lazily
             var genres = ITownPageService.Instance.GetGenreList(null);

@@ -107,12 +107,24 @@ namespace Shikalog.Tests
         }
 
         [Fact]
-        public void SearchesOver5000ShopsAreSplitBySubAreasWhileTheTotalStaysWhole()
+        public void APageThatCannotBeReadGivesTheFetchErrorOnceItsTriesRunOut()
         {
-            int total;
+            int total = 0;
+            // the stand-in does not know this area and answers 404; ten tries, 5 s apart
+            var url = this.parser.CreateShopSearchUrlByGenreAndArea(Clinic, new Area { Path = "nowhere" }, 1);
+            Assert.Throws<System.Net.WebException>(() => this.parser.SearchShops(url, ref total));
+        }
+
+        [Fact]
+        public async Task SearchesOver5000ShopsAreSplitBySubAreasWhileTheTotalStaysWhole()
+        {
+            int total = 0;
             var url = this.parser.CreateShopSearchUrlByGenreAndArea(new Genre { Path = "/genre_dir/r01001/" }, new Area { Path = "osaka" }, 1);
 
-            var urls = this.parser.DivideUrlWithinLimits(url, out total);
+            var split = Task.Run(() => this.parser.DivideUrlWithinLimits(url, out total));
+            // the page also holds a long link without a count, which must not hang the split
+            Assert.Same(split, await Task.WhenAny(split, Task.Delay(TimeSpan.FromSeconds(30))));
+            var urls = await split;
 
             // 大阪市 (5200) is split again into its wards; 吹田市 (300) stays whole
             Assert.Equal(new[] { "osaka/27100/27102", "osaka/27100/27103", "osaka/27205" }.Select(path => $"http://itp.ne.jp/{path}/genre_dir/r01001/pg/1/?sr=1&evdc=1&st=4&num=50"), urls);
