@@ -18,8 +18,8 @@ namespace Shikalog
         /// <summary>
         /// 機能：指定された接続文字列を使用して新しいShikalogContextを生成する.
         /// </summary>
-        /// <param name="contextString"></param>
-        public ShikalogContext(string contextString) : base(new SQLiteConnection() { ConnectionString = contextString }, true) { }
+        /// <param name="connectionString"></param>
+        public ShikalogContext(string connectionString) : base(new SQLiteConnection() { ConnectionString = connectionString }, true) { }
 
         /// <summary>
         /// 機能：構成ファイルの接続文字列名を使用して新しいShikalogContextを生成する.
@@ -45,10 +45,10 @@ namespace Shikalog
         {
             // A connection string named ShikalogContext must exist in the configuration file. The
             // indexer returns null for a missing name, and the next line dereferences it.
-            var connectionStrings = ConfigurationManager.ConnectionStrings["ShikalogContext"].ConnectionString;
+            var connectionString = ConfigurationManager.ConnectionStrings["ShikalogContext"].ConnectionString;
 
             // 接続文字列中のユーザーフォルダ指定を置換
-            if (connectionStrings.IndexOf("{USER_SHIKALOG_DIR}") >= 0)
+            if (connectionString.IndexOf("{USER_SHIKALOG_DIR}") >= 0)
             {
                 // アプリケーションの隠しフォルダ取得
                 var myShikalogDir = AppUtil.GetAppHiddenDirectoryPath();
@@ -60,16 +60,16 @@ namespace Shikalog
                     System.IO.Directory.CreateDirectory(myShikalogDir);
                 }
                 // 隠しフォルダのパスに置き換え
-                connectionStrings = connectionStrings.Replace("{USER_SHIKALOG_DIR}", myShikalogDir);
+                connectionString = connectionString.Replace("{USER_SHIKALOG_DIR}", myShikalogDir);
             }
 
             // データベースファイルのパス抽出
             var re = new Regex(@"Data Source=(?<DB_PATH>.+?);.*");
             // ファイルがない場合は初期化
-            if (!File.Exists(re.Match(connectionStrings).Groups["DB_PATH"].Value))
+            if (!File.Exists(re.Match(connectionString).Groups["DB_PATH"].Value))
             {
                 // コンテキスト生成し, 空データベース作成
-                using (var context = new ShikalogContext(connectionStrings))
+                using (var context = new ShikalogContext(connectionString))
                 {
                     // Runs only when the path after "Data Source=" is absent. The path is taken up
                     // to the first semicolon, so one must follow it: "Data
@@ -84,7 +84,7 @@ namespace Shikalog
 
             // The string is returned with the placeholder already replaced, so every context built
             // from it points at the resolved folder.
-            return connectionStrings;
+            return connectionString;
         }
 
         /// <summary>

@@ -265,21 +265,21 @@ namespace Shikalog.Services
                                 Match match = ptnName.Match(regionname.Text());
                                 var id = TextUtil.RemovePathSep(getId(regionname.Attr("href")));
 
-                                var parentpath = TextUtil.RemovePathSep(parent.ParentPath);
-                                var parentid = TextUtil.RemovePathSep(parent.Path);
+                                var grandparentPath = TextUtil.RemovePathSep(parent.ParentPath);
+                                var parentOwnPath = TextUtil.RemovePathSep(parent.Path);
                                 // The parent path is rebuilt as "/grandparentpath/parentpath",
                                 // then outer separators are stripped. For example, ParentPath "13"
                                 // and Path "101" give "13/101". An empty ParentPath gives just
                                 // "101".
-                                var parentpath2 = string.IsNullOrWhiteSpace(parentpath) ? "" : "/";
-                                var parentpath3 = string.Format("{0}{1}/{2}", parentpath2, parentpath, parentid);
-                                parentpath3 = TextUtil.RemovePathSep(parentpath3);
+                                var separator = string.IsNullOrWhiteSpace(grandparentPath) ? "" : "/";
+                                var areaParentPath = string.Format("{0}{1}/{2}", separator, grandparentPath, parentOwnPath);
+                                areaParentPath = TextUtil.RemovePathSep(areaParentPath);
 
                                 var nArea = new Area()
                                 {
                                     Id = id,
                                     Path = id,
-                                    ParentPath = parentpath3,
+                                    ParentPath = areaParentPath,
                                     Name = match.Groups["AREA"].Value,
                                     Level = parent.Level + 1,
                                     IsLeaf = 0,

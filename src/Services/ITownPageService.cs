@@ -212,12 +212,12 @@ namespace Shikalog.Services
                 progress.Report(string.Format("{0}", areaPath));
             }
 
-            var areaDictionary = ITownPageParser.Instance.GetAreaList(parentArea);
-            if (areaDictionary == null||areaDictionary.Count()==0)
+            var childrenAreaList = ITownPageParser.Instance.GetAreaList(parentArea);
+            if (childrenAreaList == null||childrenAreaList.Count()==0)
             {
                 return list;
             }
-            foreach (var area in areaDictionary)
+            foreach (var area in childrenAreaList)
             {
                 // The same area can be reached through more than one parent; only the first one
                 // seen with a given Id is kept.
@@ -230,7 +230,7 @@ namespace Shikalog.Services
             {
                 throw new ParseLimitOverException();
             }
-            foreach (var area in areaDictionary)
+            foreach (var area in childrenAreaList)
             {
                 // 再帰処理
                 if (area.IsLeaf == 0)
@@ -316,18 +316,18 @@ namespace Shikalog.Services
                     // 検索条件
                     foreach (var genre in searchGenres)
                     {
-                        var condDetail = new SearchConditionDetail()
+                        var genreDetail = new SearchConditionDetail()
                         {
                             SearchConditionId = condition.Id,
                             DetailType = "Genre",
                             DetailId = genre.Path,
                             DetailName = genre.Name
                         };
-                        context.SearchConditionDetails.Add(condDetail);
+                        context.SearchConditionDetails.Add(genreDetail);
                         context.SaveChanges();
                         foreach (var area in searchAreas)
                         {
-                            var condDetail2 = new SearchConditionDetail()
+                            var areaDetail = new SearchConditionDetail()
                             {
                                 SearchConditionId = condition.Id,
                                 DetailType = "Area",
@@ -338,9 +338,9 @@ namespace Shikalog.Services
                             // up once per genre; the lookup keeps one row per condition, type and
                             // Id. Genre details have no such lookup, so a repeated genre in
                             // searchGenres leads to two Adds with the same key.
-                            if (context.SearchConditionDetails.Find(condDetail2.SearchConditionId, condDetail2.DetailType, condDetail2.DetailId) == null)
+                            if (context.SearchConditionDetails.Find(areaDetail.SearchConditionId, areaDetail.DetailType, areaDetail.DetailId) == null)
                             {
-                                context.SearchConditionDetails.Add(condDetail2);
+                                context.SearchConditionDetails.Add(areaDetail);
                                 context.SaveChanges();
                             }
                             // 検索
@@ -349,7 +349,7 @@ namespace Shikalog.Services
                             var urlList = ITownPageParser.Instance.DivideUrlWithinLimits(url, out shopCount);
                             int num = 0;
                             int urlCount = urlList.Count();
-                            foreach (var urlTmp in urlList)
+                            foreach (var dividedUrl in urlList)
                             {
                                 num++;
 
@@ -369,7 +369,7 @@ namespace Shikalog.Services
                                     {
                                         msg = string.Format("{0}-{1} {2}/{3}地域; ({4}ページ)", genre.Name, area.Name, num, urlCount, pageNum);
                                     }
-                                    var pagedUrl = ITownPageParser.Instance.ReplaceShopSearchUrlPageParam(urlTmp, pageNum);
+                                    var pagedUrl = ITownPageParser.Instance.ReplaceShopSearchUrlPageParam(dividedUrl, pageNum);
                                     var shopList = ITownPageParser.Instance.SearchShops(pagedUrl, ref shopCount, progress, cancellTokenSoure, msg);
                                     foreach (var shop in shopList)
                                     {

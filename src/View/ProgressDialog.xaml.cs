@@ -12,7 +12,7 @@ namespace Shikalog.View
         {
             InitializeComponent();
             this.Closing += ProgressDialog_Closing;
-            this.StateChanged += Window1_StateChanged;
+            this.StateChanged += ProgressDialog_StateChanged;
         }
 
         private void ProgressDialog_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -31,7 +31,7 @@ namespace Shikalog.View
             }
         }
 
-        private void Window1_StateChanged(object sender, System.EventArgs e)
+        private void ProgressDialog_StateChanged(object sender, System.EventArgs e)
         {
             // Minimizing the dialog also minimizes its owner. This step is skipped when no Owner
             // is set.

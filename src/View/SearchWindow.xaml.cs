@@ -21,7 +21,7 @@ namespace Shikalog.View
             // Hooked here so the guard also covers the title-bar close button and Alt+F4, not just
             // Cancel.
             Closing += SearchWindow_Closing;
-            this.StateChanged += this.Window1_StateChanged;
+            this.StateChanged += this.SearchWindow_StateChanged;
         }
 
         /// <summary>ウインドウクロージング</summary>
@@ -36,10 +36,10 @@ namespace Shikalog.View
                 // the view model is asked to stop, which prompts the user only while a token
                 // source exists.
                 e.Cancel = true;
-                var s = this.DataContext as ViewModel.SearchViewModel;
-                if (s != null)
+                var searchViewModel = this.DataContext as ViewModel.SearchViewModel;
+                if (searchViewModel != null)
                 {
-                    s.StopExecution();
+                    searchViewModel.StopExecution();
                 }
             }
         }
@@ -47,7 +47,7 @@ namespace Shikalog.View
         /// <summary>ウインドウのステータス変更(最小化)で親ウィンドウも最小化される。</summary>
         /// <param name="sender">sender</param>
         /// <param name="e">e</param>
-        private void Window1_StateChanged(object sender, EventArgs e)
+        private void SearchWindow_StateChanged(object sender, EventArgs e)
         {
             // Only minimising is passed to the owner. Restoring or maximising this window leaves
             // the owner as it is.

@@ -20,7 +20,7 @@ namespace Shikalog.View
             // Hooked here so the guard applies to every way of closing, including the title-bar
             // button.
             this.Closing += this.UpdateExtensionDialog_Closing;
-            this.StateChanged += this.Window1_StateChanged;
+            this.StateChanged += this.UpdateExtensionDialog_StateChanged;
         }
 
         /// <summary>ウインドウクロージング</summary>
@@ -34,10 +34,10 @@ namespace Shikalog.View
                 // A disabled Cancel button means a run is in progress. The close is refused and
                 // the view model is asked to stop, which asks the user to confirm first.
                 e.Cancel = true;
-                var s = this.DataContext as UpdateExtensionViewModel;
-                if (s != null)
+                var updateExtensionViewModel = this.DataContext as UpdateExtensionViewModel;
+                if (updateExtensionViewModel != null)
                 {
-                    s.StopExecution();
+                    updateExtensionViewModel.StopExecution();
                 }
             }
         }
@@ -47,7 +47,7 @@ namespace Shikalog.View
         /// </summary>
         /// <param name="sender">sender</param>
         /// <param name="e">e</param>
-        private void Window1_StateChanged(object sender, EventArgs e)
+        private void UpdateExtensionDialog_StateChanged(object sender, EventArgs e)
         {
             if (this.WindowState == WindowState.Minimized && this.Owner != null)
             {

@@ -17,11 +17,11 @@ namespace Shikalog.ViewModel
         {
             get
             {
-                return _AreasCategories;
+                return _AreaCategories;
             }
             set
             {
-                _AreasCategories = value;
+                _AreaCategories = value;
                 RaisePropertyChanged("AreaCategories");
             }
         }
@@ -42,7 +42,7 @@ namespace Shikalog.ViewModel
             { "九州地方", "福岡,佐賀,長崎,熊本,大分,宮崎,鹿児島,沖縄" },
         };
 
-        private ObservableCollection<AreaCategory> _AreasCategories
+        private ObservableCollection<AreaCategory> _AreaCategories
             = new ObservableCollection<AreaCategory>();
 
         public AreaCategoryChooseViewModel() : base()
@@ -52,7 +52,7 @@ namespace Shikalog.ViewModel
 
         public List<string> GetSelectedPrefectures()
         {
-            List<string> _selected = new List<string>();
+            List<string> selected = new List<string>();
 
             // Only the children of the first root are examined. AreaCategories must hold the root
             // built by BuildAreaCategoriesTree, or First() throws on an empty collection.
@@ -60,27 +60,27 @@ namespace Shikalog.ViewModel
             {
                 if (AREA_CATEGORY.ContainsKey(ac.Name))
                 {
-                    var ps = AREA_CATEGORY[ac.Name];
-                    if (ps != null)
+                    var prefectures = AREA_CATEGORY[ac.Name];
+                    if (prefectures != null)
                     {
                         // For example, checking 四国地方 adds 香川, 愛媛, 徳島 and 高知. If nothing is
                         // checked, the list comes back empty.
-                        _selected.AddRange(ps.Split(','));
+                        selected.AddRange(prefectures.Split(','));
                     }
                 }
             }
-            return _selected;
+            return selected;
         }
 
         private void BuildAreaCategoriesTree()
         {
             // A single root whose children are the eight regions in dictionary order.
             var allArea = new AreaCategory() { Name = "全国" };
-            foreach (var pref in AREA_CATEGORY.Keys)
+            foreach (var region in AREA_CATEGORY.Keys)
             {
-                var prefArea = new AreaCategory() { Name = pref };
+                var regionArea = new AreaCategory() { Name = region };
 
-                allArea.ChildAreaCategories.Add(prefArea);
+                allArea.ChildAreaCategories.Add(regionArea);
             }
 
             allArea.GetChildren(null);

@@ -107,12 +107,10 @@ namespace Shikalog.ViewModel
         /// <summary>
         /// 地域削除
         /// </summary>
-        /// <param name="genre"></param>
-        public void DeleteArea(Area genre)
+        /// <param name="area"></param>
+        public void DeleteArea(Area area)
         {
-            // The parameter is named genre but holds an Area. It is removed from the area list
-            // only.
-            SearchAreas?.Remove(genre);
+            SearchAreas?.Remove(area);
         }
 
         /// <summary>
@@ -139,7 +137,7 @@ namespace Shikalog.ViewModel
             // Progress<T> captures the UI synchronization context when it is created, so the
             // callback can set StatusMessage safely from the service's worker code. It must
             // therefore be created on the UI thread.
-            var progDialog = new Progress<string>(
+            var progress = new Progress<string>(
                 (msg) =>
                 {
                     StatusMessage = $"{Resources.TITLE_SHOP} {Resources.MSG_GET_DATA_IN_PROGRESS} ... {msg}";
@@ -154,7 +152,7 @@ namespace Shikalog.ViewModel
                 StatusMessage = Resources.MSG_EXECUTE_PREPARE;
                 // The name, genres and areas are passed as they stand. Init must have been called
                 // first, or the name is null and the lists hold the previous contents.
-                await ITownPageService.Instance.SearchShops(SearchConditionName, SearchGenres, SearchAreas, progDialog, _CancellationTokenSource);
+                await ITownPageService.Instance.SearchShops(SearchConditionName, SearchGenres, SearchAreas, progress, _CancellationTokenSource);
                 StatusMessage = Resources.MSG_EXECUTE_COMPLETE;
             }
             catch (OperationCanceledException)

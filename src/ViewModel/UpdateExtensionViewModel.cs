@@ -40,7 +40,7 @@ namespace Shikalog.ViewModel
         /// </summary>
         public async override Task ExecuteMain()
         {
-            var progDialog = new System.Progress<string>(
+            var progress = new System.Progress<string>(
                 (msg) =>
                 {
                     StatusMessage = $"{Resources.MSG_GET_DATA_IN_PROGRESS} ... {msg}";
@@ -49,7 +49,7 @@ namespace Shikalog.ViewModel
 
             // The token source is passed so the stop button in the base class can cancel this
             // update.
-            await ITownPageService.Instance.UpdateExtension(SelectedSearchCondition, progDialog, _CancellationTokenSource);
+            await ITownPageService.Instance.UpdateExtension(SelectedSearchCondition, progress, _CancellationTokenSource);
         }
     }
 }
