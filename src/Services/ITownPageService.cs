@@ -412,7 +412,7 @@ namespace Shikalog.Services
                                     // reaches past the known total. With shopCount 120, page 3
                                     // covers up to 150 and is the last. shopCount is passed by ref
                                     // to the parser, which may update it from the page it fetched.
-                                    if (pageNum * 50 > shopCount  || limitOver)
+                                    if (pageNum * ITownPageParser.ITEMS_PER_PAGE > shopCount  || limitOver)
                                     {
                                         break;
                                     }
