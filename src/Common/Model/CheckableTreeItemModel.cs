@@ -10,8 +10,8 @@ using System.Windows.Data;
 
 namespace Shikalog.Common.Model
 {
-    public abstract class CheckableTreeItemModel<Type> : ObservableObject
-        where Type : CheckableTreeItemModel<Type>, new()
+    public abstract class CheckableTreeItemModel<TItem> : ObservableObject
+        where TItem : CheckableTreeItemModel<TItem>, new()
     {
         /// <summary>
         /// ダミーアイテムかどうか
@@ -36,24 +36,24 @@ namespace Shikalog.Common.Model
         /// <summary>
         /// 子要素
         /// </summary>
-        private ObservableCollection<Type> _children = new ObservableCollection<Type>();
+        private ObservableCollection<TItem> _children = new ObservableCollection<TItem>();
 
         /// <summary>
         /// オブジェクト取得
         /// </summary>
         /// <returns></returns>
-        public abstract Type GetInstance();
+        public abstract TItem GetInstance();
 
         /// <summary>
         /// 親要素
         /// </summary>
-        public Type _Parent;
+        public TItem _Parent;
 
         /// <summary>
         /// 親要素
         /// </summary>
         [NotMapped]
-        public Type Parent {
+        public TItem Parent {
             get;
             set;
         }
@@ -200,7 +200,7 @@ namespace Shikalog.Common.Model
         /// 子要素
         /// </summary>
         [NotMapped]
-        public ObservableCollection<Type> Children
+        public ObservableCollection<TItem> Children
         {
             get
             {
@@ -229,14 +229,14 @@ namespace Shikalog.Common.Model
         /// </summary>
         /// <param name="parent"></param>
         /// <returns></returns>
-        public abstract IEnumerable<Type> GetChildren(Type parent);
+        public abstract IEnumerable<TItem> GetChildren(TItem parent);
 
         /// <summary>
         /// 全ての子要素を展開（ロード）する
         /// </summary>
         /// <param name="items"></param>
         /// <returns></returns>
-        public static void LoadAllChildren(IEnumerable<Type> items)
+        public static void LoadAllChildren(IEnumerable<TItem> items)
         {
             foreach (var item in items)
             {
@@ -249,9 +249,9 @@ namespace Shikalog.Common.Model
         /// 要領エリア作成
         /// </summary>
         /// <returns></returns>
-        private Type Create()
+        private TItem Create()
         {
-            return new Type();
+            return new TItem();
         }
 
         /// <summary>
@@ -269,12 +269,12 @@ namespace Shikalog.Common.Model
         /// <param name="entries"></param>
         /// <param name="keyword"></param>
         /// <returns></returns>
-        public static bool Filter(IEnumerable<Type> entries, string keyword)
+        public static bool Filter(IEnumerable<TItem> entries, string keyword)
         {
             ICollectionView view = CollectionViewSource.GetDefaultView(entries);
             view.Filter = item =>
             {
-                var tmpItem = item as Type;
+                var tmpItem = item as TItem;
                 if (tmpItem.IsDummy)
                 {
                     return false;
@@ -296,9 +296,9 @@ namespace Shikalog.Common.Model
         /// </summary>
         /// <param name="items">検索対象のアイテム</param>
         /// <returns>チェックされているアイテム（リーフ）</returns>
-        public static List<Type> GetCheckedItems(IEnumerable<Type> items)
+        public static List<TItem> GetCheckedItems(IEnumerable<TItem> items)
         {
-            List<Type> checkedItems = new List<Type>();
+            List<TItem> checkedItems = new List<TItem>();
             foreach(var item in items)
             {
                 if (item.IsDummy)
@@ -322,7 +322,7 @@ namespace Shikalog.Common.Model
         /// 全てのチェックを解除する
         /// </summary>
         /// <param name="items"></param>
-        public static void ClearAllSelections(IEnumerable<Type> items)
+        public static void ClearAllSelections(IEnumerable<TItem> items)
         {
             foreach (var item in items)
             {
